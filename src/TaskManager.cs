@@ -687,7 +687,7 @@ public class TaskManager : MonoBehaviour {
 			TopBar._topBar.DecreaseHearts (SelectedTask.RushCost);
 
 			//finish the time
-			SelectedTask.RequiredDept.GeneralTime = 0;
+			SelectedTask.RequiredDept.TaskTimer = 0;
 
 			//Change State
 			SelectedTask.ChangeStatus (2);
