@@ -20,8 +20,7 @@ public class Host
     {
         Application.persistentDataPath = dataPath;
         SceneManager.Register(HospitalScene.Name, HospitalScene.Build);
-        SceneManager.LoadScene(HospitalScene.Name);
-        Frames(1);
+        Load(HospitalScene.Name);
     }
 
     public string Run(string line)
@@ -41,10 +40,17 @@ public class Host
                     return "wait takes a number of seconds.";
                 return Changes(() => { Wait(seconds); return null; });
             case "load":
-                return Changes(() => { SceneManager.LoadScene(argument); Frames(1); return null; });
+                return Changes(() => { Load(argument); return null; });
             default:
                 return "Commands: tap <target>, wait <seconds>, show, load <scene>, quit.";
         }
+    }
+
+    // The scene is replaced at the end of a frame; its Awake and Start run by the end of the next.
+    void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Frames(2);
     }
 
     public void Wait(float seconds)

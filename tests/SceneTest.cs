@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityEngine;
 using Xunit;
 
@@ -43,7 +45,37 @@ public abstract class SceneTest : IDisposable
 
     public void Dispose()
     {
-        Assert.Empty(Debug.exceptions);
+        // One last frame of this test's scene, then an empty scene.
+        SceneManager.LoadScene("");
+        PlayerLoop.Step(Host.FrameStep);
+        Assert.True(Debug.exceptions.Count == 0, string.Join("\n", Debug.exceptions));
         Directory.Delete(dataPath, true);
     }
+}
+
+public abstract class TaskSceneTest : SceneTest
+{
+    protected static Task Card(string taskName)
+    {
+        foreach (Transform card in Tasks.TaskPopup_1.transform.GetChild(0))
+            if (card.GetComponent<Task>().TaskName == taskName)
+                return card.GetComponent<Task>();
+        return null;
+    }
+
+    /// <summary>Hands out a template as GenerateTask does; 1 Staff the Clinic ... 6 Remove the appendix.</summary>
+    protected static Task Give(int template)
+    {
+        Tasks.CreateTask(DataTypes._dataTypes.TheTasks[template]);
+        Tasks.currTaskIndex = template + 1;
+        return Card(DataTypes._dataTypes.TheTasks[template].GetComponent<Task>().TaskName);
+    }
+
+    protected static void Build(int deptId)
+    {
+        Dept(deptId).IsActive = true;
+        Dept(deptId).CurrentStaff = 0;
+    }
+
+    protected static GameObject TaskButton(int child) { return Tasks.taskButton.transform.GetChild(child).gameObject; }
 }
