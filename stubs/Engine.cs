@@ -56,36 +56,32 @@ namespace UnityEngine
     /// <summary>Kept in a file in Application.persistentDataPath, so preferences outlive a restart.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, int> values = new Dictionary<string, int>();
-        static string loadedFrom;
-
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
-        static Dictionary<string, int> Values()
+        static Dictionary<string, int> Read()
         {
-            if (loadedFrom == FilePath) return values;
-            loadedFrom = FilePath;
-            values.Clear();
+            var values = new Dictionary<string, int>();
             if (File.Exists(FilePath))
                 foreach (string line in File.ReadAllLines(FilePath))
                 {
                     int cut = line.LastIndexOf('=');
-                    if (cut > 0) values[line.Substring(0, cut)] = int.Parse(line.Substring(cut + 1));
+                    values[line.Substring(0, cut)] = int.Parse(line.Substring(cut + 1));
                 }
             return values;
         }
 
         public static int GetInt(string key, int defaultValue)
         {
-            return Values().TryGetValue(key, out int value) ? value : defaultValue;
+            return Read().TryGetValue(key, out int value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            Values()[key] = value;
-            Directory.CreateDirectory(Application.persistentDataPath);
+            Dictionary<string, int> values = Read();
+            values[key] = value;
             var lines = new List<string>();
             foreach (var pair in values) lines.Add(pair.Key + "=" + pair.Value);
+            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, lines);
         }
     }
