@@ -239,11 +239,18 @@ public static class HospitalScene
         Dept_StaffHolder holder = button.gameObject.AddComponent<Dept_StaffHolder>();
         button.onClick.AddListener(holder.TapHolder);
         holder.HolderNo = holderNo;
-        GameObject frame = Make("Frame", button.transform);
-        frame.SetActive(false);
-        holder.assignedStaff_GO = Picture("Portrait", frame.transform);
-        Label("Energy", Make("EnergyBg", holder.assignedStaff_GO.transform).transform);
+        holder.assignedStaff_GO = HolderPortrait(button.transform);
         Picture("Bar", Make("BarBg", holder.assignedStaff_GO.transform).transform);
+    }
+
+    // The frame, hidden while the holder is empty, around the portrait and its energy text.
+    static Image HolderPortrait(Transform holder)
+    {
+        GameObject frame = Make("Frame", holder);
+        frame.SetActive(false);
+        Image portrait = Picture("Portrait", frame.transform);
+        Label("Energy", Make("EnergyBg", portrait.transform).transform);
+        return portrait;
     }
 
     // What the inspector shows for a holder that a staff member already fills.
@@ -336,10 +343,7 @@ public static class HospitalScene
         Task_CurrentStaff holder = button.gameObject.AddComponent<Task_CurrentStaff>();
         button.onClick.AddListener(holder.TapStaffHolder);
         holder.holderNo = holderNo;
-        GameObject frame = Make("Frame", button.transform);
-        frame.SetActive(false);
-        holder.assignedStaff_GO = Picture("Portrait", frame.transform);
-        Label("Energy", Make("EnergyBg", holder.assignedStaff_GO.transform).transform);
+        holder.assignedStaff_GO = HolderPortrait(button.transform);
         Picture("Bar", holder.assignedStaff_GO.transform);
         holder.holderOptions = Make("Options", button.transform);
         Btn("Tick", holder.holderOptions.transform, holder.TapStaffHolder).gameObject.SetActive(false);
