@@ -25,7 +25,8 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
 
-        public static float time { get; internal set; }
+        // Game time, in double so that long sessions keep their precision.
+        internal static double clock;
 
         public static int frameCount { get; internal set; }
     }

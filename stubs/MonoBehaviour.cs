@@ -36,12 +36,12 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            PlayerLoop.invokes.Add(new PendingInvoke { owner = this, method = methodName, time = Time.time + time, rate = -1 });
+            PlayerLoop.invokes.Add(new PendingInvoke { owner = this, method = methodName, time = Time.clock + time, rate = -1 });
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            PlayerLoop.invokes.Add(new PendingInvoke { owner = this, method = methodName, time = Time.time + time, rate = repeatRate });
+            PlayerLoop.invokes.Add(new PendingInvoke { owner = this, method = methodName, time = Time.clock + time, rate = repeatRate });
         }
 
         public void CancelInvoke()
@@ -87,7 +87,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal float resumeAt;
+        internal double resumeAt;
         internal int resumeFrame;
         internal bool done;
 
@@ -97,7 +97,7 @@ namespace UnityEngine
             try { more = routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); more = false; }
             if (!more) { done = true; return; }
-            resumeAt = routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : Time.time;
+            resumeAt = routine.Current is WaitForSeconds wait ? Time.clock + wait.seconds : Time.clock;
             resumeFrame = Time.frameCount + 1;
         }
     }
@@ -106,7 +106,8 @@ namespace UnityEngine
     {
         public MonoBehaviour owner;
         public string method;
-        public float time, rate;
+        public double time;
+        public float rate;
     }
 
     /// <summary>The loop that Unity runs; the host and the tests call Step once a frame.</summary>
@@ -119,7 +120,7 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            Time.clock += deltaTime;
             Time.frameCount++;
             Input.BeginFrame();
 
@@ -131,13 +132,13 @@ namespace UnityEngine
 
             foreach (PendingInvoke i in invokes.ToArray())
             {
-                if (i.time > Time.time || !invokes.Contains(i)) continue;
+                if (i.time > Time.clock || !invokes.Contains(i)) continue;
                 if (i.rate < 0) invokes.Remove(i); else i.time += i.rate;
                 if (!i.owner.destroyed) i.owner.Call(i.method);
             }
 
             foreach (Coroutine c in coroutines.ToArray())
-                if (!c.done && Time.frameCount >= c.resumeFrame && Time.time >= c.resumeAt) c.Step();
+                if (!c.done && Time.frameCount >= c.resumeFrame && Time.clock >= c.resumeAt) c.Step();
             coroutines.RemoveAll(c => c.done);
 
             Object[] doomed = pendingDestroy.ToArray();
