@@ -63,12 +63,13 @@ public static class HospitalScene
         musicButton.onClick.AddListener(soundSettings.MusicBtnClick);
 
         // Staff and departments
+        Transform staffRoot = Make("Staff").transform;
         Staff[] staff = {
-            MakeStaff(1, "Mia", "Nurse", 3, 4, 2, true),
-            MakeStaff(2, "Anna", "Nurse", 2, 3, 4, false),
-            MakeStaff(3, "Jesse", "Nurse", 3, 3, 3, false),
-            MakeStaff(4, "Tom", "Doctor", 4, 5, 3, false),
-            MakeStaff(5, "Sara", "Surgeon", 5, 4, 5, false),
+            MakeStaff(staffRoot, 1, "Mia", "Nurse", 3, 4, 2, true),
+            MakeStaff(staffRoot, 2, "Anna", "Nurse", 2, 3, 4, false),
+            MakeStaff(staffRoot, 3, "Jesse", "Nurse", 3, 3, 3, false),
+            MakeStaff(staffRoot, 4, "Tom", "Doctor", 4, 5, 3, false),
+            MakeStaff(staffRoot, 5, "Sara", "Surgeon", 5, 4, 5, false),
         };
         Transform world = Make("Departments").transform;
         Department reception = MakeDepartment(world, 1, "Reception", staff, assignIcon, 0, 30, 50, 3, 0, new Vector2(5, -3));
@@ -146,9 +147,9 @@ public static class HospitalScene
         return topBar;
     }
 
-    static Staff MakeStaff(int id, string name, string designation, int skills, int dedication, int empathy, bool working)
+    static Staff MakeStaff(Transform staffRoot, int id, string name, string designation, int skills, int dedication, int empathy, bool working)
     {
-        Staff s = Make(name, Find("Staff")).AddComponent<Staff>();
+        Staff s = Make(name, staffRoot).AddComponent<Staff>();
         s.StaffID = id;
         s.StaffName = name;
         s.Designation = designation;
@@ -561,14 +562,6 @@ public static class HospitalScene
         var go = new GameObject(name);
         go.transform.SetParent(parent);
         return go;
-    }
-
-    static Transform Find(string rootName)
-    {
-        foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
-            if (root.name == rootName)
-                return root.transform;
-        return Make(rootName).transform;
     }
 
     static GameObject Panel(string name, Transform parent)

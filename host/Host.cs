@@ -70,10 +70,11 @@ public class Host
     /// </summary>
     public string Tap(string target)
     {
-        List<Component> named = Tappables().Where(c => NameMatches(c.gameObject, target)).ToList();
+        List<Component> tappables = Tappables();
+        List<Component> named = tappables.Where(c => NameMatches(c.gameObject, target)).ToList();
         List<Component> found = named.Where(c => CanSee(c)).ToList();
         if (found.Count == 0)
-            found = Tappables().Where(c => CanSee(c) && Shows(c.gameObject, target)).ToList();
+            found = tappables.Where(c => CanSee(c) && Shows(c.gameObject, target)).ToList();
         found.RemoveAll(c => found.Any(other => other != c && IsAncestor(c.transform, other.transform)));
         if (found.Count == 0)
             return named.Count > 0 ? "'" + target + "' is hidden." : "Nothing called '" + target + "' is here.";
@@ -156,7 +157,7 @@ public class Host
             Describe(child.gameObject, lines);
     }
 
-    static IEnumerable<Component> Tappables()
+    static List<Component> Tappables()
     {
         var found = new List<Component>();
         foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
