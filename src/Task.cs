@@ -397,6 +397,7 @@ public class Task : MonoBehaviour
 		gameInfo_E.SetAttribute("TaskType", Type);
 		gameInfo_E.SetAttribute("CashReward", CashReward.ToString());
 		gameInfo_E.SetAttribute("LevelUpReward", LevelUpReward.ToString());
+		gameInfo_E.SetAttribute("RushCost", RushCost.ToString());
 
 		// Staff data is saved only for "Self Surgery"; LoadTask mirrors this and clears the staff
 		// fields for other types.
@@ -442,6 +443,7 @@ public class Task : MonoBehaviour
 		Type = e.GetAttribute("TaskType");
 		cashReward = int.Parse(e.GetAttribute("CashReward"));
 		LevelUpReward = int.Parse(e.GetAttribute("LevelUpReward"));
+		RushCost = int.Parse(e.GetAttribute("RushCost"));
 
 		if (Type == "Self Surgery")
 		{

@@ -605,6 +605,7 @@ public class TaskManager : MonoBehaviour {
 		SelectedTask.StaffAssignedID [holder.holderNo] = 0;
 		SelectedTask.CurrentAssignedStaff -= 1;
 		CheckStaffReq (SelectedTask);
+		SetTaskButton ();
 
 		DataManager._dataManager.SaveGame ();
 	}

@@ -17,7 +17,7 @@ public class GameTests : TaskSceneTest
         var depts = DataTypes._dataTypes.depts.Select(d => string.Join(",", d.IsActive, d.IsConstructing, d.CashDue, d.CurrentStaff, d.StaffID_H1, d.StaffID_H2, d.BedCapacity, d.IsTaskRunning, d.taskId));
         string manager = string.Join(",", Tasks.TaskCount, Tasks.currTaskIndex, Tasks.isTutorial_FIRSTTASK,
             Tasks.isTutorial_CLAIMTASK, Tasks.isTutorial_ASSIGNSTAFF, Tasks.isTutotial_DEPTTASK, Tasks.isTutotial_ASSIGNSTAFFTOTASK);
-        var cards = Tasks.TaskPopup_1.transform.GetChild(0).Cast<Transform>().Select(c => c.GetComponent<Task>().TaskName + ":" + c.GetComponent<Task>().Status);
+        var cards = Tasks.TaskPopup_1.transform.GetChild(0).Cast<Transform>().Select(c => c.GetComponent<Task>().TaskName + ":" + c.GetComponent<Task>().Status + ":" + c.GetComponent<Task>().RushCost);
         return string.Join("|", new[] { topBar, manager }.Concat(staff).Concat(depts).Concat(cards));
     }
 
@@ -59,6 +59,7 @@ public class GameTests : TaskSceneTest
         Top.AddXP(30);
         Top.Coffees = 1;
         Task surgery = Give(6);
+        Give(2);
         Wait(27.8f);
         Assert.Equal(50, Dept(1).CashDue);
         DataManager._dataManager.SaveGame();

@@ -229,11 +229,13 @@ public class TaskTests : TaskSceneTest
     [InlineData("cash")]
     [InlineData("unbuilt")]
     [InlineData("busy")]
+    [InlineData("emptied")]
     public void FailedRequirementShowsACrossAndBlocksStart(string failure)
     {
         Wait(3);
         Build(3);
-        Task task = failure == "cash" ? Card("Build the Clinic") : Give(1);
+        StaffMember(3).IsActive = true;
+        Task task = failure == "cash" ? Card("Build the Clinic") : Give(failure == "emptied" ? 2 : 1);
         if (failure == "cash")
             Top.Cash = 50;
         if (failure == "unbuilt")
@@ -241,7 +243,15 @@ public class TaskTests : TaskSceneTest
         if (failure == "busy")
             Dept(3).IsTaskRunning = true;
         Tap(task.TaskName);
-        GameObject status = failure == "cash" ? Tasks.cash_status : Tasks.dept_status;
+        if (failure == "emptied")
+        {
+            Tap("TaskPopup_2/Holder1");
+            Tap("Jesse");
+            Tap("TaskPopup_2/Holder1");
+            Wait(0.2f);
+            Tap("TaskPopup_2/Holder1/Cross");
+        }
+        GameObject status = failure == "cash" ? Tasks.cash_status : failure == "emptied" ? Tasks.staff_status : Tasks.dept_status;
         Assert.True(status.transform.GetChild(1).gameObject.activeSelf);
         Assert.Equal("'Start' is not interactable.", host.Tap("Start"));
     }
