@@ -446,6 +446,7 @@ public static class HospitalScene
         DeptHolderDone holderDone = holderDoneGo.AddComponent<DeptHolderDone>();
         Btn("Energy", holderDoneGo.transform, holderDone.energy);
         Btn("Cross", holderDoneGo.transform, holderDone.cross);
+        Btn("Close", holderDoneGo.transform, () => holderDoneGo.SetActive(false));
         selection.deptHolderDone = holderDoneGo;
 
         GameObject speedUp = Panel("SpeedUpPopup", canvas);
@@ -506,7 +507,7 @@ public static class HospitalScene
             Picture("Selected", tab.transform).gameObject.SetActive(false);
             Label("Label", tab.transform, designation + "s");
             GameObject type = Make(designation + "s", popup.staffTypes.transform);
-            type.SetActive(designation == "Nurse");
+            type.SetActive(false);
             for (int i = 0; i < staff.Length; i++)
             {
                 if (staff[i].Designation != designation)

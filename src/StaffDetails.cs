@@ -126,11 +126,14 @@ public class StaffDetails : MonoBehaviour
         //CURR DEPT ALERT ICON BUGFIX.
         if (current_staff.IsAssigned)
         {
-            // Clears the department's zero-energy alert and resumes energy updates for an assigned
-            // staff member.
+            // Resumes energy updates for an assigned staff member, and clears the department's
+            // zero-energy alert for one who is not on a task.
             current_staff.isUpdateEnergy = true;
-            current_staff.CurrDept.IsStaffEnergyZero = false;
-            current_staff.CurrDept.alertIcon.GetComponent<Image>().enabled = false;
+            if (!current_staff.isAssignedToTask)
+            {
+                current_staff.CurrDept.IsStaffEnergyZero = false;
+                current_staff.CurrDept.alertIcon.GetComponent<Image>().enabled = false;
+            }
         }
 
         SetGetEnergyDetails();
@@ -154,8 +157,11 @@ public class StaffDetails : MonoBehaviour
         if (current_staff.IsAssigned)
         {
             current_staff.isUpdateEnergy = true;
-            current_staff.CurrDept.IsStaffEnergyZero = false;
-            current_staff.CurrDept.alertIcon.GetComponent<Image>().enabled = false;
+            if (!current_staff.isAssignedToTask)
+            {
+                current_staff.CurrDept.IsStaffEnergyZero = false;
+                current_staff.CurrDept.alertIcon.GetComponent<Image>().enabled = false;
+            }
         }
         SetGetEnergyDetails();
 

@@ -155,6 +155,10 @@ public class DepartmentTests : TaskSceneTest
         Tap("Reception/Holder1");
         Tap("DeptHolderDone/Energy");
         Assert.True(Shows("Canvas/StaffDetails/Name: Mia"));
+        Tap("DeptHolderDone/Close");
+        Assert.False(SelectionManager._selectionManager.deptHolderDone.activeSelf);
+        Assert.True(Holder(1, 0).IsAssigned);
+        Tap("Reception/Holder1");
         Tap("DeptHolderDone/Cross");
         Assert.False(Holder(1, 0).IsAssigned);
         Assert.False(StaffMember(1).IsAssigned);

@@ -51,10 +51,15 @@ public class StaffTests : TaskSceneTest
     {
         Wait(1);
         Tasks.isTutotial_ASSIGNSTAFFTOTASK = true;
+        DataManager._dataManager.staffCollectionPopup.isFirstStaffBought = true;
         DataManager._dataManager.SaveGame();
         Restart();
         Wait(1);
         Assert.True(Tutorial._instance.staffCollectionIcon.activeSelf);
+        Tap("StaffCollectionIcon");
+        Tap("Doctor");
+        Assert.True(Shows("Canvas/StaffCollectionPopup/Types/Doctors/Tom/Name: Tom"));
+        Assert.False(Shows("Canvas/StaffCollectionPopup/Types/Nurses/Mia/Name: Mia"));
     }
 
     [Fact]
@@ -89,6 +94,14 @@ public class StaffTests : TaskSceneTest
         Assert.False(Details.drinkGetButton.interactable);
         Wait(7);
         Assert.Equal(1, Details.energyBar.fillAmount);
+
+        Staff jesse = StaffMember(3);
+        jesse.IsAssigned = jesse.isAssignedToTask = true;
+        Top.EnergyDrinks = 1;
+        SelectionManager._selectionManager.ShowStaffDetails(jesse);
+        Tap("Drink");
+        Assert.True(Shows("Canvas/StaffDetails/Drinks: 0"));
+        Assert.False(Details.drinkGetButton.interactable);
     }
 
     [Theory]
