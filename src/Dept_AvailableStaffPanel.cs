@@ -20,9 +20,9 @@ public class Dept_AvailableStaffPanel : MonoBehaviour {
         energy_bar = energyText.transform.parent.GetChild(1).GetChild(0).GetComponent<Image>();
         GetStaff();
 
-        // Hides entries for staff who are inactive, already placed, or on a task; break rooms also
-        // hide staff at full energy of 100.
-        if(staffScript.IsActive == false || staffScript.IsAssigned == true || staffScript.isAssignedToTask == true)
+        // Hides empty entries and entries for staff who are inactive, already placed, or on a task;
+        // break rooms also hide staff at full energy of 100.
+        if(staffScript == null || staffScript.IsActive == false || staffScript.IsAssigned == true || staffScript.isAssignedToTask == true)
         {
             gameObject.SetActive(false);
         }else if(isBreakRoom && staffScript.Energy == 100)

@@ -184,9 +184,9 @@ public class TaskManager : MonoBehaviour {
 	public void OpenTaskInformation (GameObject taskClicked) {
 
 		SoundController._SC.PlayTabTap ();
-		// This drops any pending TaskButtonPop repeat and a pending auto-create check from the
-		// TaskCount setter.
-		CancelInvoke ();
+		// This drops any pending TaskButtonPop repeat; other pending invokes, such as the next
+		// GenerateTask, still run.
+		CancelInvoke ("TaskButtonPop");
 
 
 
@@ -363,7 +363,7 @@ public class TaskManager : MonoBehaviour {
 	/// </summary>
 	public void SetTaskButton () {
 
-		CancelInvoke ();
+		CancelInvoke ("TaskButtonPop");
 
 		// SelectedTask is read here before the null check below, so this method must only be
 		// called after a task is selected.
@@ -632,7 +632,7 @@ public class TaskManager : MonoBehaviour {
 
 	public void StartTask () {
 
-		CancelInvoke ();
+		CancelInvoke ("TaskButtonPop");
 		SelectedTask.StartTask ();
 		SetTaskButton ();
 
@@ -710,7 +710,7 @@ public class TaskManager : MonoBehaviour {
 		print ("CLAIMING");
 
 
-		CancelInvoke ();
+		CancelInvoke ("TaskButtonPop");
 		SoundController._SC.PlayClaimReward ();
 
 		//Add Reward
@@ -918,7 +918,7 @@ public class TaskManager : MonoBehaviour {
 
 	public void CheckIfCanCreateTaskAutomatically () {
 		//Tutorial cond
-		if (isTutorial_FIRSTTASK && isTutorial_ASSIGNSTAFF && isTutorial_CLAIMTASK && isTutotial_ASSIGNSTAFFTOTASK && isTutotial_DEPTTASK ) {
+		if (TaskCount < 4 && isTutorial_FIRSTTASK && isTutorial_ASSIGNSTAFF && isTutorial_CLAIMTASK && isTutotial_ASSIGNSTAFFTOTASK && isTutotial_DEPTTASK ) {
 			canCreateTasks = true;
 		}
 	}

@@ -143,6 +143,8 @@ public class TopBar : MonoBehaviour
     //private variables
     int Now;
     int To;
+    int HeartsNow;
+    int HeartsTo;
     /// <summary>
     /// XP needed for one level; it is the same for every level.
     /// </summary>
@@ -157,13 +159,13 @@ public class TopBar : MonoBehaviour
 
     /// <summary>
     /// The stored value jumps straight to the new total; only the displayed number counts up from
-    /// Now to To, one per tick.
+    /// HeartsNow to HeartsTo, one per tick.
     /// </summary>
     public void IncreaseHearts(int heartReward)
     {
-        Now = Hearts;
-        To = Hearts + heartReward;
-        Hearts = To;
+        HeartsNow = Hearts;
+        HeartsTo = Hearts + heartReward;
+        Hearts = HeartsTo;
         StartCoroutine(IconAnimation(heartIcon));
         InvokeRepeating("HeartAnimation", 0.1f, 0.01f);
     }
@@ -344,13 +346,11 @@ public class TopBar : MonoBehaviour
 
     void HeartAnimation()
     {
-        Now++;
-        hearts_txt.text = Now.ToString();
-        if (Now == To)
+        HeartsNow++;
+        hearts_txt.text = HeartsNow.ToString();
+        if (HeartsNow == HeartsTo)
         {
-            // CancelInvoke with no name stops every Invoke on this component, so LevelBarAnimation
-            // also stops if it is still running.
-            CancelInvoke();
+            CancelInvoke("HeartAnimation");
         }
     }
 
@@ -362,7 +362,7 @@ public class TopBar : MonoBehaviour
         if (level_bar.fillAmount >= fillValue)
         {
             level_bar.fillAmount = fillValue;
-            CancelInvoke();
+            CancelInvoke("LevelBarAnimation");
         }
     }
 

@@ -123,7 +123,10 @@ public class DepartmentTests : TaskSceneTest
         Tap("Reception");
         Assert.Equal(Dept(1), SelectionManager._selectionManager.Dept);
 
+        GameObject empty = Object.Instantiate(Dept(3).availableStaffPanel.transform.GetChild(0).gameObject, Dept(3).availableStaffPanel.transform);
+        empty.GetComponent<Dept_AvailableStaffPanel>().staff_ID = 0;
         Tap("Clinic/Holder1");
+        Assert.False(empty.activeSelf);
         Assert.True(Shows("Departments/Clinic/AvailableStaff/Anna [button]"));
         Assert.False(Shows("Departments/Clinic/AvailableStaff/Mia [button]"));
         Assert.False(Shows("Departments/Clinic/AvailableStaff/Jesse [button]"));

@@ -161,6 +161,8 @@ public class StaffTests : TaskSceneTest
         Assert.Equal(15, Top.Hearts);
         Wait(0.15f);
         Assert.InRange(int.Parse(Top.hearts_txt.text), 11, 14);
+        // Cash paid meanwhile leaves the hearts count-up its own end.
+        Top.IncreaseCash(100);
         Wait(0.5f);
         Assert.Equal("15", Top.hearts_txt.text);
     }
